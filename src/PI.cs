@@ -444,6 +444,11 @@ namespace J2_Selling_Price_Margins_PI
                     oEventArgs.SettingValue = oSettings.SerializeToXML();
                     oEventArgs.SettingAction = PluginSettingsEventArgs.enumSettingAction.SettingSave;
                     RaiseSettingAction(ref oEventArgs);
+                    // The host signals a failed save by setting SettingValue to null.
+                    if (oEventArgs.SettingValue == null)
+                    {
+                        throw new Exception("Could not save Settigns for this Plugin!");
+                    }
                     // Drops the cache so SortOrder and Enabled reload the saved values.
                     _oSettings = null;
                 }
@@ -452,9 +457,9 @@ namespace J2_Selling_Price_Margins_PI
 
         private void _ItemBindingSource_CurrentItemChanged(object sender, EventArgs e)
         {
-            // Current is null when the source is empty; the cast requires the list to hold IItem
-            // objects.
-            IItem oItem = (IItem)_ItemBindingSource.Current;
+            // Current is null when the source is empty, and there is none when the host detached
+            // it; the cast requires the list to hold IItem objects.
+            IItem oItem = (IItem)_ItemBindingSource?.Current;
             if (oItem != null)
             {
 				// dicControls[1] is the heading label from GetControl(1); the lookup throws if

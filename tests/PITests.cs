@@ -81,6 +81,10 @@ namespace J2_Selling_Price_Margins_PI.Tests
             oSource.MoveNext();
             Assert.Equal("B200", oHeading.Text);
             Assert.Equal(new[] { "1", "2", "1", "2" }, asRights);
+
+            oPlugin.ItemBindingSource = null;
+            oSource.MovePrevious();
+            Assert.Equal("B200", oHeading.Text);
         }
 
         [Fact]
