@@ -187,7 +187,7 @@ namespace J2_Selling_Price_Margins_PI
         /// Moves the CurrentItemChanged subscription from the old source to the new one, so a
         /// replaced source stops updating the heading.
         /// </summary>
-        private BindingSource _ItemBindingSource_AccessMethod
+        private BindingSource _ItemBindingSourceWithEvents
         {
             get { return _ItemBindingSource; }
             set
@@ -207,11 +207,11 @@ namespace J2_Selling_Price_Margins_PI
         {
             get
             {
-                return _ItemBindingSource_AccessMethod;
+                return _ItemBindingSourceWithEvents;
             }
             set
             {
-                _ItemBindingSource_AccessMethod = value;
+                _ItemBindingSourceWithEvents = value;
                 // Runs the handler at once so the heading shows the item already current when the
                 // source is attached.
                 _ItemBindingSource_CurrentItemChanged(null,EventArgs.Empty);
