@@ -248,7 +248,7 @@ namespace J2_Selling_Price_Margins_PI
                     {
                         oReturn = new TextBox
                         {
-                            Name = $"TextBox{RowNumber.ToString()}",
+                            Name = $"TextBox{RowNumber}",
                             Text = RowNumber.ToString(),
                             Padding = new Padding(0),
                             Margin = new Padding(0),
@@ -420,8 +420,6 @@ namespace J2_Selling_Price_Margins_PI
         /// </summary>
         public void EditSettings()
         {
-            clsPluginSettings oSettings = null;
-
             var oEventArgs = new J2BasePI.PluginSettingsEventArgs
             {
                 SettingAction = PluginSettingsEventArgs.enumSettingAction.SettingGet,
@@ -431,7 +429,7 @@ namespace J2_Selling_Price_Margins_PI
             RaiseSettingAction(ref oEventArgs);
             if (oEventArgs.SettingValue != null)
             {
-                oSettings = clsPluginSettings.DeserializeFromXML(oEventArgs.SettingValue);
+                var oSettings = clsPluginSettings.DeserializeFromXML(oEventArgs.SettingValue);
 
                 // Cancel starts as true, so with no PropertyGridSettings subscriber, or one that
                 // leaves it set, nothing is saved.
