@@ -309,7 +309,7 @@ namespace J2_Selling_Price_Margins_PI
                     Plugin = this,
                     SettingName = "General"
                 };
-                RaiseSettingAction(ref oEventArgs);
+                RaiseSettingAction(oEventArgs);
                 // The host signals a failed read with a null SettingValue.
                 if (oEventArgs.SettingValue != null)
                 {
@@ -335,7 +335,7 @@ namespace J2_Selling_Price_Margins_PI
                     SettingName = "General",
                     SettingValue = _oSettings.SerializeToXML()
                 };
-                RaiseSettingAction(ref oEventArgs);
+                RaiseSettingAction(oEventArgs);
                 // The host signals a failed save by setting SettingValue to null.
                 if (oEventArgs.SettingValue == null)
                 {
@@ -402,11 +402,11 @@ namespace J2_Selling_Price_Margins_PI
         /// Every settings read and save goes through the host, so a missing subscriber is an error
         /// and not a silent no-op.
         /// </summary>
-        internal void RaiseSettingAction(ref J2BasePI.PluginSettingsEventArgs e)
+        internal void RaiseSettingAction(J2BasePI.PluginSettingsEventArgs e)
         {
             if (SettingsActionEvent != null)
             {
-                SettingsActionEvent?.Invoke(this, e);
+                SettingsActionEvent(this, e);
             }
             else
             {
@@ -426,7 +426,7 @@ namespace J2_Selling_Price_Margins_PI
                 Plugin = this,
                 SettingName = "General"
             };
-            RaiseSettingAction(ref oEventArgs);
+            RaiseSettingAction(oEventArgs);
             if (oEventArgs.SettingValue != null)
             {
                 var oSettings = clsPluginSettings.DeserializeFromXML(oEventArgs.SettingValue);
@@ -441,7 +441,7 @@ namespace J2_Selling_Price_Margins_PI
                     // action.
                     oEventArgs.SettingValue = oSettings.SerializeToXML();
                     oEventArgs.SettingAction = PluginSettingsEventArgs.enumSettingAction.SettingSave;
-                    RaiseSettingAction(ref oEventArgs);
+                    RaiseSettingAction(oEventArgs);
                     // The host signals a failed save by setting SettingValue to null.
                     if (oEventArgs.SettingValue == null)
                     {
